@@ -44,6 +44,10 @@ namespace Prototype
 
             texture.ReadPixels(rect, 0, 0);
 
+            RenderTexture.ReleaseTemporary(RenderTexture.active);
+
+            RenderTexture.active = null;
+
             // Rereading on every draw makes edits apply at once; a missing file clears the entries
             // so the binds below recreate the defaults.
             try

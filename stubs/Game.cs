@@ -1,4 +1,4 @@
-// A stand-in for the game, BepInEx (with its Harmony's CreateAndPatchAll) and Unity.
+// A stand-in for the game, BepInEx and Unity.
 using BepInEx.Configuration;
 using IniParser.Model;
 using IniParser.Parser;
@@ -120,6 +120,8 @@ namespace UnityEngine
         public static RenderTexture active;
 
         public static RenderTexture GetTemporary(int width, int height) => new(width, height);
+
+        public static void ReleaseTemporary(RenderTexture temporary) { }
     }
 
     public static class Graphics
